@@ -4,6 +4,7 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.Runtime;
+using Firebase.Messaging;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Crashes;
 using System;
@@ -21,6 +22,7 @@ namespace Stubs
 			AppCenter.AppSecret = null;
 			AppCenter.Services = new Type[0];
 			Crashes.TrackedErrors.Clear();
+			FirebaseMessaging.Instance = new FirebaseMessaging();
 		}
 
 		public static AndroidHost Current { get; private set; }

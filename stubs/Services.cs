@@ -57,7 +57,7 @@ namespace Firebase.Messaging
 		// One token for this install, made when it is first asked for.
 		private readonly Lazy<string> token = new Lazy<string>(() => Guid.NewGuid().ToString("N"));
 
-		public static FirebaseMessaging Instance { get; } = new FirebaseMessaging();
+		public static FirebaseMessaging Instance { get; internal set; }
 
 		public bool AutoInitEnabled { get; set; }
 

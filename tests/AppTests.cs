@@ -231,6 +231,10 @@ namespace Tests
 			int bothCode = activity.RequestedPermissions.Keys.Max();
 			host.DeliverPermissionsResult(activity, bothCode, activity.RequestedPermissions[bothCode], new[] { Permission.Granted, Permission.Denied });
 			Assert.False(await both);
+
+			Task<bool> interrupted = RequestPermissionsHelper.RequestPermissionsAsync("android.permission.CAMERA");
+			host.DeliverPermissionsResult(activity, activity.RequestedPermissions.Keys.Max(), new string[0], new Permission[0]);
+			Assert.False(await interrupted);
 		}
 	}
 }
