@@ -1,13 +1,13 @@
 // Stand-in for Mono.Android, the Android API: the members that the app calls, with their real names
 // and signatures. What the app hands them is recorded for the host (AndroidHost.cs) to show.
 using Android.App;
-using Stubs;
 using Android.Content.PM;
 using Android.OS;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using Stubs;
 
 namespace Java.Lang
 {
