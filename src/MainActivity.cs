@@ -60,6 +60,7 @@ namespace Velrivel.App.Droid
 
 		private const string TAG = "CMSApp-GCM";
 		internal static MainActivity Instance { get; private set; }
+		private static bool crashHandlersAdded;
 
 		protected override void OnCreate(Bundle bundle)
 		{
@@ -71,27 +72,31 @@ namespace Velrivel.App.Droid
 			//Analytics
 			FirebaseAnalytics analytics = FirebaseAnalytics.GetInstance(this);
 
-			AppDomain.CurrentDomain.UnhandledException += (s, e) =>
+			if (!crashHandlersAdded)
 			{
-				Exception ex = e.ExceptionObject as Exception;
-				Crashes.TrackError(ex);
-				System.Console.WriteLine("UNHANDLED EXCEPTION " + ex);
-			};
+				crashHandlersAdded = true;
+				AppDomain.CurrentDomain.UnhandledException += (s, e) =>
+				{
+					Exception ex = e.ExceptionObject as Exception;
+					Crashes.TrackError(ex);
+					System.Console.WriteLine("UNHANDLED EXCEPTION " + ex);
+				};
 
-			AndroidEnvironment.UnhandledExceptionRaiser += (sender, e) =>
-			{
-				// The exception is marked handled, so the Android runtime does not rethrow it. It
-				// is only reported.
-				e.Handled = true;
-				Crashes.TrackError(e.Exception);
-			};
+				AndroidEnvironment.UnhandledExceptionRaiser += (sender, e) =>
+				{
+					// The exception is marked handled, so the Android runtime does not rethrow it. It
+					// is only reported.
+					e.Handled = true;
+					Crashes.TrackError(e.Exception);
+				};
 
-			TaskScheduler.UnobservedTaskException += (sender, e) =>
-			{
-				AggregateException ex = e.Exception;
-				Crashes.TrackError(ex);
-				System.Console.WriteLine("UNHANDLED EXCEPTION " + ex);
-			};
+				TaskScheduler.UnobservedTaskException += (sender, e) =>
+				{
+					AggregateException ex = e.Exception;
+					Crashes.TrackError(ex);
+					System.Console.WriteLine("UNHANDLED EXCEPTION " + ex);
+				};
+			}
 
 			//https://developer.xamarin.com/guides/xamarin-forms/application-fundamentals/http-and-https/
 			if (Android.OS.Build.VERSION.SdkInt <= Android.OS.BuildVersionCodes.M)
@@ -231,7 +236,7 @@ namespace Velrivel.App.Droid
 			UpdateStatusBarColor();
 		}
 
-		public void UpgradeFCMToken()
+		public void UpgradeFCMToken(int retries = 3)
 		{
 			if (!App.LocalData.GetBoolWithoutPrefix(LocalData.ISFIREBASEPUSHTOKEN))
 			{
@@ -241,7 +246,8 @@ namespace Velrivel.App.Droid
 					{
 						System.Console.WriteLine(x.Exception.InnerException);
 						//try again
-						UpgradeFCMToken();
+						if (retries > 0)
+							System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(30)).ContinueWith(_ => UpgradeFCMToken(retries - 1));
 					}
 					else
 					{
@@ -387,11 +393,11 @@ namespace Velrivel.App.Droid
 				{
 					global::Android.Net.Uri uri = intent.Data;
 					global::System.IO.Stream stream = ContentResolver.OpenInputStream(uri);
-					PickImageTaskCompletionSource.SetResult(stream);
+					PickImageTaskCompletionSource?.SetResult(stream);
 				}
 				else
 				{
-					PickImageTaskCompletionSource.SetResult(null);
+					PickImageTaskCompletionSource?.SetResult(null);
 				}
 			}
 			//Deactivate Keyguard

@@ -14,13 +14,14 @@ namespace Android.Gms.Tasks
 
 	public class Task : Java.Lang.Object
 	{
-		internal Task(Java.Lang.Object result)
+		internal Task(Java.Lang.Object result, Java.Lang.Exception exception = null)
 		{
 			Result = result;
+			Exception = exception;
 		}
 
 		public Java.Lang.Object Result { get; }
-		public Java.Lang.Exception Exception => null;
+		public Java.Lang.Exception Exception { get; }
 		public bool IsSuccessful => Exception == null;
 
 		public Task AddOnCompleteListener(IOnCompleteListener listener)
@@ -60,9 +61,14 @@ namespace Firebase.Messaging
 		public static FirebaseMessaging Instance { get; internal set; }
 
 		public bool AutoInitEnabled { get; set; }
+		public bool Offline { get; set; }
+		public int TokenRequests { get; private set; }
 
 		public Android.Gms.Tasks.Task GetToken()
 		{
+			TokenRequests++;
+			if (Offline)
+				return new Android.Gms.Tasks.Task(null, new Java.Lang.Exception());
 			return new Android.Gms.Tasks.Task(new Java.Lang.String(token.Value));
 		}
 	}

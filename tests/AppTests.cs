@@ -3,6 +3,7 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using FFImageLoading.Forms;
+using Firebase.Messaging;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Crashes;
 using Microsoft.Identity.Client;
@@ -160,6 +161,12 @@ namespace Tests
 			Launch();
 			Thread.Sleep(200);
 			Assert.Equal("earlier", Stored(LocalData.PUSHTOKEN));
+
+			host = new AndroidHost();
+			FirebaseMessaging.Instance.Offline = true;
+			Launch();
+			Thread.Sleep(200);
+			Assert.Equal(1, FirebaseMessaging.Instance.TokenRequests);
 		}
 
 		[Fact]
