@@ -70,7 +70,7 @@ namespace Velrivel.App.Droid
 			global::Xamarin.Forms.Forms.SetFlags("SwipeView_Experimental");
 
 			//Analytics
-			FirebaseAnalytics analytics = FirebaseAnalytics.GetInstance(this);
+			FirebaseAnalytics.GetInstance(this);
 
 			if (!crashHandlersAdded)
 			{
@@ -302,8 +302,7 @@ namespace Velrivel.App.Droid
 			// Replacing Intent makes later reads of this.Intent see the newest notification
 			// extras, not the ones from launch.
 			this.Intent = intent;
-			Bundle extras = intent.Extras;
-			GetPushFromExtras(extras);
+			GetPushFromExtras(intent.Extras);
 			base.OnNewIntent(intent);
 		}
 
@@ -336,7 +335,7 @@ namespace Velrivel.App.Droid
 					string contentId = extras.GetString("ContentId");
 					if (contentId != null)
 					{
-						userData.PutStringWithoutPrefix(LocalData.NOTIFICATION_CONTENTID, contentId.ToString());
+						userData.PutStringWithoutPrefix(LocalData.NOTIFICATION_CONTENTID, contentId);
 					}
 				}
 
@@ -345,7 +344,7 @@ namespace Velrivel.App.Droid
 					string chatId = extras.GetString("ChatId");
 					if (chatId != null)
 					{
-						userData.PutStringWithoutPrefix(LocalData.NOTIFICATION_CHATID, chatId.ToString());
+						userData.PutStringWithoutPrefix(LocalData.NOTIFICATION_CHATID, chatId);
 					}
 				}
 
