@@ -272,7 +272,7 @@ namespace Velrivel.App.Droid
 		{
 			// Window.SetStatusBarColor exists only from API 21 (Lollipop) on, so older devices
 			// keep their theme color.
-			if ((int)Build.VERSION.SdkInt < 21)
+			if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
 				return;
 
 			//Jetzt dynamisch vom Main-NavigationBarColor
